@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using ZenneDex.Methods;
 using Autodesk.Revit.Attributes;
