@@ -7,14 +7,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using IfcConstructionLibrary;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Analysis;
 
 namespace BelriVel
 {

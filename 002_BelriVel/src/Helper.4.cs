@@ -1,5 +1,4 @@
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
@@ -12,8 +11,6 @@ using System.Windows.Forms;
 using System.IO;
 using Autodesk.Revit.ApplicationServices;
 using System.Windows;
-using Autodesk.Revit.DB.Architecture;
-using UILayoutOptions = Autodesk.Revit.UI.LayoutOptions;
 using WinForms = System.Windows.Forms;
 using WinDrawing = System.Drawing;
 using System.Globalization;

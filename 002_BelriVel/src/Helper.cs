@@ -5,7 +5,7 @@ namespace BelriVel
     /// <summary>
     /// Holds only static helpers and has no state.
     /// </summary>
-    static internal class Helper
+    static internal partial class Helper
     {
         /// <summary>
         /// Prevod nazvu skupiny parametra na BuiltInParameterGroup
