@@ -32,7 +32,7 @@ namespace BelriVel
                     return BuiltInParameterGroup.PG_ELECTRICAL;
                 case "Electrical - Circuiting":
                     return BuiltInParameterGroup.PG_ELECTRICAL_CIRCUITING;
-                case "Electrical - Lightning":
+                case "Electrical - Lighting":
                     return BuiltInParameterGroup.PG_ELECTRICAL_LIGHTING;
                 case "Electrical - Loads":
                     return BuiltInParameterGroup.PG_ELECTRICAL_LOADS;
@@ -110,8 +110,7 @@ namespace BelriVel
                 case "Slab Shape Edit":
                     return BuiltInParameterGroup.PG_SLAB_SHAPE_EDIT;
                 // Unknown names give the same value as "Identity Data", so a caller cannot tell an
-                // unmatched name from an explicit one. For example, "Electrical - Lighting" and
-                // "plumbing" both end up here.
+                // unmatched name from an explicit one. For example, "plumbing" ends up here.
                 default:
                     return BuiltInParameterGroup.PG_IDENTITY_DATA;
             }

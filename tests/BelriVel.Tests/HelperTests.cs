@@ -37,6 +37,7 @@ namespace BelriVel.Tests
         [InlineData("Dimensions", BuiltInParameterGroup.PG_GEOMETRY)]
         [InlineData("Other", BuiltInParameterGroup.INVALID)]
         [InlineData("Electrical - Loads", BuiltInParameterGroup.PG_ELECTRICAL_LOADS)]
+        [InlineData("Electrical - Lighting", BuiltInParameterGroup.PG_ELECTRICAL_LIGHTING)]
         [InlineData("plumbing", BuiltInParameterGroup.PG_IDENTITY_DATA)]
         [InlineData(null, BuiltInParameterGroup.PG_IDENTITY_DATA)]
         public void GroupConverterMatchesExactLabels(string label, BuiltInParameterGroup group)

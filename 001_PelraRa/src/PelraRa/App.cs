@@ -31,7 +31,7 @@ internal class App : IExternalApplication
         }
         // Throws if the main library is missing, which aborts startup.
         File.Copy(_dllLocation + "ZendaRioMain.dll", _fullPath);
-        MethodsStart.CopyDlls(_dllLocation, _fullPath);
+        MethodsStart.CopyDlls(_dllLocation, Path.GetTempPath() + "ZendaRio");
         Loadassembly(a, "OnStartup");
         return Result.Succeeded;
     }

@@ -24,7 +24,7 @@ namespace FenreRix
 
         public Result OnStartup(UIControlledApplication a)
         {
-            if (versionsForUpdate.Contains(a.ControlledApplication.VersionNumber))
+            if (versionsForUpdate.Contains(a.ControlledApplication.VersionNumber) && !MethodsStart.NoUpdate("BelriVel"))
             {
                 try
                 {
