@@ -143,7 +143,10 @@ namespace BelriVel
             return Regex.Match(Surovy(n), @"^(\w+)\((.*)\)$");
         }
 
-        double Parsuj(string cislo)
+        /// <summary>
+        /// Číslo v invariantní kultuře; čte se tak i seznam konektoru.
+        /// </summary>
+        internal static double Parsuj(string cislo)
         {
             return double.Parse(cislo, NumberStyles.Float, CultureInfo.InvariantCulture);
         }

@@ -26,16 +26,16 @@ namespace BelriVel
             if (Konektor_2ST.StartsWith("ep"))
             {
                 faze_numb_4 = int.Parse(a[3], CultureInfo.InvariantCulture);
-                voltage_numb_5 = Cislo(a[4]);
+                voltage_numb_5 = IfcRadek.Parsuj(a[4]);
             }
             else
             {
-                Diameter_Width_numb_4 = Cislo(a[3]);
-                Height_numb_5 = Cislo(a[4]);
+                Diameter_Width_numb_4 = IfcRadek.Parsuj(a[3]);
+                Height_numb_5 = IfcRadek.Parsuj(a[4]);
             }
             cable_7 = a[6];
-            flow_9 = a[8] == "" || a[8] == "$" ? double.MinValue : Cislo(a[8]);
-            pressure_10 = a[9] == "" || a[9] == "$" ? double.MinValue : Cislo(a[9]);
+            flow_9 = a[8] == "" || a[8] == "$" ? double.MinValue : IfcRadek.Parsuj(a[8]);
+            pressure_10 = a[9] == "" || a[9] == "$" ? double.MinValue : IfcRadek.Parsuj(a[9]);
         }
 
         public string Objem_1 { get; set; }
@@ -47,10 +47,5 @@ namespace BelriVel
         public string cable_7 { get; set; }
         public double flow_9 { get; set; }
         public double pressure_10 { get; set; }
-
-        static double Cislo(string cislo)
-        {
-            return double.Parse(cislo, NumberStyles.Float, CultureInfo.InvariantCulture);
-        }
     }
 }

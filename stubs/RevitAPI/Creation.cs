@@ -25,7 +25,7 @@ namespace Autodesk.Revit.Creation
 
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane)
         {
-            return document.Add(new ModelCurve(curve, sketchPlane));
+            return document.Add(new ModelCurve(curve));
         }
     }
 

@@ -407,7 +407,7 @@ namespace Autodesk.Revit.DB
     {
         Curve curve;
 
-        internal ModelCurve(Curve curve, SketchPlane sketchPlane)
+        internal ModelCurve(Curve curve)
         {
             this.curve = curve;
         }
