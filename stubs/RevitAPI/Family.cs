@@ -17,9 +17,20 @@ namespace Autodesk.Revit.DB
         readonly Document document;
         internal readonly List<FamilyParameter> List = new List<FamilyParameter>();
 
+        /// <summary>Every family document starts with Revit's built-in identity parameters of its type.</summary>
         internal FamilyManager(Document document)
         {
             this.document = document;
+            List.Add(BuiltIn(BuiltInParameter.ALL_MODEL_MODEL, "Model"));
+            List.Add(BuiltIn(BuiltInParameter.ALL_MODEL_MANUFACTURER, "Manufacturer"));
+            List.Add(BuiltIn(BuiltInParameter.ALL_MODEL_URL, "URL"));
+            List.Add(BuiltIn(BuiltInParameter.ALL_MODEL_DESCRIPTION, "Description"));
+            List.Add(BuiltIn(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, "Type Comments"));
+        }
+
+        static FamilyParameter BuiltIn(BuiltInParameter id, string name)
+        {
+            return new FamilyParameter(new Definition(name, StorageType.String), new ElementId((long)id), false);
         }
 
         internal string CurrentTypeName { get; private set; }
