@@ -23,7 +23,7 @@ namespace BelriVel
         /// </summary>
         public static void CreateFamily(string path, UIApplication uiapp, UIDocument uidoc ,Document doc, Autodesk.Revit.ApplicationServices.Application app)
         {
-            // This starts false once for the whole import. Only a new family sets it to true, as
+            // Each terminal sets this anew: true only for a family new to the project, as
             // described below.
             bool load = false;
             // This is reset before every import so a factor left over from a previous file does
@@ -879,6 +879,7 @@ namespace BelriVel
                     FamilyInstance unique = null;
                     foreach (IFCFLOWTERMINAL terminal in IFCFLOWTERMINALList)
                     {
+                        Document familyDoc = null;
                         try
                         {
                             // Instance and type property sets are found by raw reference strings,
@@ -959,7 +960,7 @@ namespace BelriVel
                                 }
                             }
                             // Otevření souboru Temp
-                            Document familyDoc = app.OpenDocumentFile(path2);
+                            familyDoc = app.OpenDocumentFile(path2);
                             // This zero offset is added to every later placement point.
                             XYZ ofset = new XYZ(0, 0, 0);
                             List<ElementId> priorKabely = new List<ElementId>();
@@ -1065,12 +1066,10 @@ namespace BelriVel
                             }
                             // načtu do projektu
                             Family tyt1 = familyDoc.LoadFamily(doc, new FamilyOption());
-                            // load becomes true only when no instance of the loaded family exists
-                            // yet, that is, when the family is new to the project. It starts false
-                            // once for the whole import and is never reset. Once one terminal sets
-                            // it, every later terminal also goes through the placement branch.
-                            if (new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfType<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == tyt1.Name) == null)
-                                load = true;
+                            // load is true only when no instance of the loaded family exists yet,
+                            // that is, when the family is new to the project. A later terminal of a
+                            // family already placed therefore goes past the placement branch.
+                            load = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfType<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == tyt1.Name) == null;
                             // zavřu soubor Temp
                             familyDoc.Close(false);
 
@@ -1209,7 +1208,14 @@ namespace BelriVel
                                 }
                             }
                         }
-                        catch { }
+                        catch
+                        {
+                            // A terminal that failed while its family was built or loaded leaves
+                            // that document open and its temp file behind: both are cleaned up.
+                            try { familyDoc?.Close(false); } catch { }
+                            if (File.Exists(path2))
+                            { try { File.Delete(path2); } catch { } }
+                        }
                     }
                     // This merges all transactions of the import into one undo step named
                     // CreateFamily.

@@ -95,14 +95,18 @@ namespace BelriVel
                         return;
                     }
                     
-                    if (p.StorageType == StorageType.Double || p.StorageType == StorageType.Double)
+                    if (p.StorageType == StorageType.Double || p.StorageType == StorageType.Integer)
                     {
                         // The value may be wrapped in single quotes and is parsed with invariant
-                        // culture, so "'2.5'" gives 2.5. If parsing fails, the parameter stays
-                        // created but has no value and gets no entry in lp.
+                        // culture, so "'2.5'" gives 2.5; an integer parameter takes its whole
+                        // part. If parsing fails, the parameter stays created but has no value and
+                        // gets no entry in lp.
                         if (double.TryParse((hodnoty.ParameterValueAsString_3 as string).Trim('\''), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out double d))
                         {
-                            docFam.FamilyManager.Set(p, d);
+                            if (p.StorageType == StorageType.Integer)
+                                docFam.FamilyManager.Set(p, (int)d);
+                            else
+                                docFam.FamilyManager.Set(p, d);
                             lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = d });
                             return;
                         }
@@ -196,20 +200,29 @@ namespace BelriVel
             if (shared.Contains(hodnota))
             {
                 string stara = docFam.Application.SharedParametersFilename;
-                string temp = System.IO.Path.GetTempFileName() + ".txt";
+                string tempBase = System.IO.Path.GetTempFileName();
+                string temp = tempBase + ".txt";
                 using (var file = File.Create(temp)) { }
                 System.IO.File.WriteAllText(temp, Properties.Resources.parameters, System.Text.Encoding.Unicode);
                 // SharedParametersFilename is an application-wide setting. It is swapped only for
-                // this lookup and restored on both the found and the not-found paths.
-                docFam.Application.SharedParametersFilename = temp;
-                var definitionFile = (docFam.Application.OpenSharedParameterFile().Groups.ElementAt(0)).Definitions[hodnota] as ExternalDefinition;
-                if (definitionFile != null)
+                // this lookup and restored afterwards, also when adding the parameter throws; both
+                // temporary files are then removed.
+                try
                 {
-                    FamilyParameter fp = docFam.FamilyManager.AddParameter(definitionFile, bp, instance);
-                    docFam.Application.SharedParametersFilename = stara;
-                    return fp;
+                    docFam.Application.SharedParametersFilename = temp;
+                    var definitionFile = (docFam.Application.OpenSharedParameterFile().Groups.ElementAt(0)).Definitions[hodnota] as ExternalDefinition;
+                    if (definitionFile != null)
+                    {
+                        FamilyParameter fp = docFam.FamilyManager.AddParameter(definitionFile, bp, instance);
+                        return fp;
+                    }
                 }
-                docFam.Application.SharedParametersFilename = stara;
+                finally
+                {
+                    docFam.Application.SharedParametersFilename = stara;
+                    File.Delete(temp);
+                    File.Delete(tempBase);
+                }
             }
             // This is used for names not in shared, and for shared names missing from the
             // definition file. It creates a plain family parameter of spec pt.
@@ -293,7 +306,7 @@ namespace BelriVel
                     }
                     else if (geom.IFCCARTESIANPOINT_1.Count > 1)
                     {
-                        for (int i = 0; i < geom.IFCCARTESIANPOINT_1.Count; i++)
+                        for (int i = 0; i < geom.IFCCARTESIANPOINT_1.Count - 1; i++)
                         {
                             var id = Helper.CreateModelLine(docFam, Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[i].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
                                 Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[i + 1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;

@@ -175,10 +175,10 @@ namespace BelriVel
                 for (int i = 0; i < points1.Count; i++)
                 {
                     Line line1;
-                    // The profile is flattened to z = 0, using X,Y for ±Z directions and Z,Y for X
-                    // or Y directions. The first point's coordinate along the direction is kept in
-                    // poposunZ, so the sweep can be moved back into place afterwards. A direction
-                    // other than these four axes adds no edges.
+                    // The profile is flattened to z = 0, using X,Y for ±Z directions, Z,Y for the X
+                    // direction and Z,X for the Y direction. The first point's coordinate along the
+                    // direction is kept in poposunZ, so the sweep can be moved back into place
+                    // afterwards. A direction other than these four axes adds no edges.
                     if (direction.IsAlmostEqualTo(new XYZ(0, 0, 1)))
                     {
                         poposunZ = points1[0].Z;
@@ -239,15 +239,15 @@ namespace BelriVel
                         lineX.MakeBound(0, angle * 1000 / 304.8 * CustomIndex.Jednotky);
 
                         poposunZ = points1[0].Y;
-                        poposunZxyz = new XYZ(points1[0].Z, points1[0].Y, 0);
+                        poposunZxyz = new XYZ(points1[0].Z, points1[0].X, 0);
 
                         if (i != points1.Count - 1)
                         {
-                            line1 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[i + 1].Z, points1[i + 1].Y, 0));
+                            line1 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[i + 1].Z, points1[i + 1].X, 0));
                         }
                         else
                         {
-                            line1 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[0].Z, points1[0].Y, 0));
+                            line1 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[0].Z, points1[0].X, 0));
                         }
                         crvLoop1.Append(line1);
                     }
@@ -636,16 +636,16 @@ namespace BelriVel
                     }
                     else
                     {
-                        // Angles are turned 90° into the plane's frame, and the swap keeps the end
-                        // greater than the start. For 30 and 120 the arc runs 120° → 210°; for 120
-                        // and 30 it runs -60° → 30°. Equal non-zero angles give a zero-length arc,
-                        // which throws, and the method then returns null.
+                        // Angles are turned -90° into the plane's frame, and the swap keeps the end
+                        // greater than the start, so 30 and 120 in either order give the arc -60° →
+                        // 30°. Equal non-zero angles give a zero-length arc, which throws, and the
+                        // method then returns null.
                         double len1 = angle1 - 90;
                         double len2 = angle2 - 90;
                         if (len2 > len1)
                         {
-                            len2 = angle1 + 90;
-                            len1 = angle2 + 90;
+                            len2 = angle1 - 90;
+                            len1 = angle2 - 90;
                         }
 
                         locationCircle = Arc.Create(xYPlane, ((radius / 304.8) / 2) * 1000 * CustomIndex.Jednotky, len2 / 180 * Math.PI, len1 / 180 * Math.PI);

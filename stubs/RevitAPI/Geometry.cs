@@ -412,6 +412,8 @@ namespace Autodesk.Revit.DB
             this.curve = curve;
         }
 
+        public Curve GeometryCurve => curve;
+
         internal override void ApplyTransform(Transform t) => curve = curve.CreateTransformed(t);
     }
 

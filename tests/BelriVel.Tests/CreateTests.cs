@@ -56,6 +56,16 @@ namespace BelriVel.Tests
         }
 
         [Fact]
+        public void AnExtrusionAlongYKeepsItsProfileAndIsMovedToIt()
+        {
+            List<XYZ> square = new List<XYZ> { new XYZ(0, 1, 0), new XYZ(1, 1, 0), new XYZ(1, 1, 1), new XYZ(0, 1, 1) };
+            Sweep sweep = (Sweep)doc.GetElement(Create(null, new XYZ(0, 1, 0), 2, square, null));
+
+            Assert.Equal(4, sweep.ProfileSketch.Profile.Cast<CurveArray>().Single().Cast<Curve>().Count());
+            Assert.True(PathOrigin(sweep).IsAlmostEqualTo(new XYZ(0, 1, 0)), PathOrigin(sweep).ToString());
+        }
+
+        [Fact]
         public void AnAxisPointGivesAnArcPath()
         {
             Sweep sweep = (Sweep)doc.GetElement(Create(new XYZ(-1, 0, 0), new XYZ(0, 0, 1), 90, Square(0), null));

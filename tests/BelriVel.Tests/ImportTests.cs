@@ -56,6 +56,21 @@ namespace BelriVel.Tests
         }
 
         [Fact]
+        public void ATrimmedArcIsTheSameWhicheverWayItsAnglesCome()
+        {
+            // A diameter of 6.096 m gives a radius of 10 ft around the origin, in the XY plane.
+            XYZ[] Ends(double angle1, double angle2)
+            {
+                Curve arc = ((ModelCurve)Call("CreateModelCircle", familyDoc, new XYZ(), new XYZ(0, 0, 1), new XYZ(1, 0, 0), 6.096, angle1, angle2)).GeometryCurve;
+                return new[] { arc.GetEndPoint(0).Normalize(), arc.GetEndPoint(1).Normalize() };
+            }
+
+            XYZ[] ends = Ends(30, 120);
+            XYZ[] reversed = Ends(120, 30);
+            Assert.True(ends[0].IsAlmostEqualTo(reversed[0]) && ends[1].IsAlmostEqualTo(reversed[1]), string.Join(" ", ends.Concat(reversed)));
+        }
+
+        [Fact]
         public void AMappedItemGivesItsSolidMovedToTheOriginWithItsConnectorAndItsLine()
         {
             Dictionary<string, object> e = new Dictionary<string, object>();
