@@ -57,7 +57,7 @@ namespace FenreRix
                         Version pluginVer;
                         Version.TryParse(iniVer, out pluginVer);
 
-                        if (serverVer > pluginVer)
+                        if (serverVer?.CompareTo(pluginVer) > 0)
                         {
                             // Stáhnout novou verzi
                             WebClient webClient = new WebClient();
