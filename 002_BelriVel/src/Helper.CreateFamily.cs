@@ -896,8 +896,8 @@ namespace BelriVel
                                 }
                             }
                             // A terminal that throws after this point leaves the bar open until
-                            // ZavriProgessBar after the loop.
-                            ProgressBarControl.OtevriProgessBar();
+                            // ZavriProgressBar after the loop.
+                            ProgressBarControl.OtevriProgressBar();
                             // The range matches the AktualizujPrBar calls that follow: one after
                             // the temp file is prepared, one per mapped item, one per instance
                             // property relation, one per type property set, and one after the temp
@@ -1123,7 +1123,7 @@ namespace BelriVel
                                 try { File.Delete(path2.Replace(".rfa", ".0001.rfa")); } catch { }
                             }
                             ProgressBarControl.AktualizujPrBar();
-                            ProgressBarControl.ZavriProgessBar();
+                            ProgressBarControl.ZavriProgressBar();
                             // přidání do projektu
                             if (load)
                             {
@@ -1221,7 +1221,7 @@ namespace BelriVel
                     // CreateFamily.
                     group.Assimilate();
                     // This closes a bar left open by a terminal that threw partway through.
-                    ProgressBarControl.ZavriProgessBar();
+                    ProgressBarControl.ZavriProgressBar();
                 }
             }
             catch { }

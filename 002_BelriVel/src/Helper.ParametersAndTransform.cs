@@ -86,7 +86,7 @@ namespace BelriVel
                     // A name listed in shared comes back with the storage type from the shared
                     // definition file, not necessarily Text. That is why the storage type is
                     // checked before the value is set.
-                    FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.String.Text, instance);
+                    FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.String.Text, instance);
                     if (p.StorageType == StorageType.String)
                     {
 
@@ -126,35 +126,35 @@ namespace BelriVel
                     // mass, pressure, power, current. Each property yields at most one parameter.
                     if (hodnoty.ParameterValueAsArea_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Area, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Area, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsArea_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsArea_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsVolume_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Volume, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Volume, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsVolume_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsVolume_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsDouble_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Number, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Number, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsDouble_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsDouble_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsLength_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Length, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Length, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsLength_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsLength_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsInteger_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Int.Integer, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Int.Integer, instance);
                         docFam.FamilyManager.Set(p, (int)hodnoty.ParameterValueAsInteger_3);
                         // The integer value is recorded in HodnotaD as a double.
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (int)hodnoty.ParameterValueAsInteger_3 });
@@ -162,28 +162,28 @@ namespace BelriVel
                     }
                     if (hodnoty.ParameterValueAsMass_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Mass, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Mass, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsMass_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsMass_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsPressure_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.HvacPressure, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.HvacPressure, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsPressure_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsPressure_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsPower_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.ElectricalPower, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.ElectricalPower, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsPower_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsPower_3 });
                         return;
                     }
                     if (hodnoty.ParameterValueAsElectricCurrent_3 > -10000000)
                     {
-                        FamilyParameter p = CreateParameterSharetOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Current, instance);
+                        FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Current, instance);
                         docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsElectricCurrent_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsElectricCurrent_3 });
                         return;
@@ -192,7 +192,7 @@ namespace BelriVel
             }
         }
 
-        static FamilyParameter CreateParameterSharetOrNot(string hodnota, Document docFam, BuiltInParameterGroup bp, ForgeTypeId pt, bool instance)
+        static FamilyParameter CreateParameterSharedOrNot(string hodnota, Document docFam, BuiltInParameterGroup bp, ForgeTypeId pt, bool instance)
         {
             // Shared names are looked up in the first group of the embedded definition text. It is
             // written to a temporary file as UTF-16 because the API reads shared definitions only
@@ -301,15 +301,15 @@ namespace BelriVel
                     {
                         // Points are first re-expressed in the operator's axes and then shifted by
                         // the map origin. Model lines are not moved afterwards.
-                        var id = Helper.CreateModelLine(docFam, Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[0].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
-                                                                Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
+                        var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[0].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
+                                                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
                     }
                     else if (geom.IFCCARTESIANPOINT_1.Count > 1)
                     {
                         for (int i = 0; i < geom.IFCCARTESIANPOINT_1.Count - 1; i++)
                         {
-                            var id = Helper.CreateModelLine(docFam, Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[i].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
-                                Helper.TranformPoint(geom.IFCCARTESIANPOINT_1[i + 1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
+                            var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
+                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i + 1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
                         }
                     }
                 }
@@ -326,12 +326,12 @@ namespace BelriVel
                         // lies in the plane given by the operator's Z and Y axes.
                         if (QuamevoNew)
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TranformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
                                                         geom.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, geom.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, geom.Radius_2, 0, 0).Id;
                         }
                         else
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TranformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
                                                         newType.BasisZ, newType.BasisY, geom.Radius_2, 0, 0).Id;
                         }
 
@@ -350,7 +350,7 @@ namespace BelriVel
                         // values bound the arc.
                         if (QuamevoNew)
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TranformPoint(circle.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, circle.Radius_2, geom.IFCPARAMETERVALUE_2, geom.IFCPARAMETERVALUE_3).Id;
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(circle.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, circle.Radius_2, geom.IFCPARAMETERVALUE_2, geom.IFCPARAMETERVALUE_3).Id;
 
                         }
                     }
@@ -391,7 +391,7 @@ namespace BelriVel
         /// translation. Example: (1,2,0) with dir1=(0,1,0) and dir2=(-1,0,0) gives (-2,1,0), a
         /// quarter turn about Z.
         /// </summary>
-        private static XYZ TranformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
+        private static XYZ TransformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
         {
             XYZ x = new XYZ(point.X * dir1.X, point.X * dir1.Y, point.X * dir1.Z);
             XYZ y = new XYZ(point.Y * dir2.X, point.Y * dir2.Y, point.Y * dir2.Z);

@@ -10,9 +10,9 @@ namespace BelriVel
         static Form okno;
         static ProgressBar ukazatel;
 
-        public static void OtevriProgessBar()
+        public static void OtevriProgressBar()
         {
-            ZavriProgessBar();
+            ZavriProgressBar();
             ukazatel = new ProgressBar() { Dock = DockStyle.Fill, Step = 1 };
             okno = new Form() { Text = "BelriVel", Width = 400, Height = 80, FormBorderStyle = FormBorderStyle.FixedToolWindow, StartPosition = FormStartPosition.CenterScreen, TopMost = true };
             okno.Controls.Add(ukazatel);
@@ -35,7 +35,7 @@ namespace BelriVel
         /// <summary>
         /// Když žádné okno otevřené není, nedělá nic.
         /// </summary>
-        public static void ZavriProgessBar()
+        public static void ZavriProgressBar()
         {
             if (okno != null)
             {

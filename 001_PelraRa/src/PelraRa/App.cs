@@ -32,7 +32,7 @@ internal class App : IExternalApplication
         // Throws if the main library is missing, which aborts startup.
         File.Copy(_dllLocation + "ZendaRioMain.dll", _fullPath);
         MethodsStart.CopyDlls(_dllLocation, Path.GetTempPath() + "ZendaRio");
-        Loadassembly(a, "OnStartup");
+        LoadAssembly(a, "OnStartup");
         return Result.Succeeded;
     }
 
@@ -41,13 +41,13 @@ internal class App : IExternalApplication
     {
         try 
         {  
-            Loadassembly(a, "OnShutdown"); 
+            LoadAssembly(a, "OnShutdown"); 
         }
         catch{}
         return Result.Succeeded;
     }
 
-    private void Loadassembly(UIControlledApplication a, string method)
+    private void LoadAssembly(UIControlledApplication a, string method)
     {
         // Loading the temporary copy leaves the installed file unlocked.
         Assembly assemblyToLoad = Assembly.LoadFrom(_fullPath);

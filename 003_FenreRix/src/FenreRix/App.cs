@@ -103,18 +103,18 @@ namespace FenreRix
 
             File.Copy(_dllLocation + "BelriVel.dll", _fullPath);
             MethodsStart.CopyDlls(_dllLocation, Path.GetTempPath() + "BelriVel");
-            Loadassembly(a, "OnStartup");
+            LoadAssembly(a, "OnStartup");
 
             return Result.Succeeded;
         }
 
         public Result OnShutdown(UIControlledApplication a)
         {
-            Loadassembly(a, "OnShutdown");
+            LoadAssembly(a, "OnShutdown");
             return Result.Succeeded;
         }
 
-        private void Loadassembly(UIControlledApplication a, string method)
+        private void LoadAssembly(UIControlledApplication a, string method)
         {
             Assembly assem = Assembly.LoadFrom(_fullPath);
             Type thisClsType = assem.GetType("BelriVel.App");
