@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace BelriVel
 {
     /// <summary>
-    /// Holds only static helpers and has no state.
+    /// Holds only static helpers.
     /// </summary>
     static internal partial class Helper
     {
