@@ -869,7 +869,7 @@ namespace BelriVel
                 List<XYZ> Vsouradnice = new List<XYZ>();
                 bool poprvy = true;
                 List<FamilyInstance> fiList = new List<FamilyInstance>();
-                string path2 = "";
+                string tempPath = "";
                 // All project changes of the import run inside this group. Assimilate at the end
                 // merges them into one undo step.
                 using (TransactionGroup group = new TransactionGroup(doc, "CreateFamily"))
@@ -925,26 +925,26 @@ namespace BelriVel
                                 case "2027": file = Resources.familyGen2027; break;
                                 default: file = Resources.familyGen2017; break;
                             }
-                            string path1 = "";
-                            using (Stream zf = new MemoryStream(file))
+                            string typeName = "";
+                            using (Stream template = new MemoryStream(file))
                             {
-                                if (zf == null) return;
+                                if (template == null) return;
                                 // A terminal without a type relation throws here, and the catch
-                                // around the loop body skips it whole. path1 is the unsanitized
+                                // around the loop body skips it whole. typeName is the unsanitized
                                 // type name, later used as the family type name.
-                                path1 = IFCRELDEFINESBYTYPEList.FirstOrDefault(a => a.IFCFLOWTERMINAL_5ST.Contains(terminal.Kod)).IFCUNITARYEQUIPMENTTYPE_6.Name_8;
-                                string jmeno1 = path1 + ".rfa";
+                                typeName = IFCRELDEFINESBYTYPEList.FirstOrDefault(a => a.IFCFLOWTERMINAL_5ST.Contains(terminal.Kod)).IFCUNITARYEQUIPMENTTYPE_6.Name_8;
+                                string jmeno1 = typeName + ".rfa";
                                 // Characters not allowed in Windows file names become underscores.
                                 // The file name, and the name of the family loaded from it, can
-                                // therefore differ from path1.
+                                // therefore differ from typeName.
                                 string jmeno = jmeno1.Replace("\\", "_").Replace("?", "_").Replace("<", "_").Replace(">", "_").Replace(":", "_").Replace("*", "_").Replace("|", "_").Replace("\"", "_").Replace("/", "_");
-                                path2 = Path.GetTempPath() + jmeno;
+                                tempPath = Path.GetTempPath() + jmeno;
                                 // A leftover temp file from an earlier run is removed first. If
                                 // removal fails, the write below is still attempted.
-                                if (File.Exists(path2))
-                                { try { File.Delete(path2); } catch { } }
+                                if (File.Exists(tempPath))
+                                { try { File.Delete(tempPath); } catch { } }
                                 // Načtu do Temp
-                                try { using (Stream dest = File.OpenWrite(path2)) zf.CopyTo(dest); }                           // Stáhnutí do temp pro otevření
+                                try { using (Stream dest = File.OpenWrite(tempPath)) template.CopyTo(dest); }                           // Stáhnutí do temp pro otevření
                                 catch { 
                                     // v případě chyby pokus o zavření (ne uložení) a nastáhnutí do Temp
                                     try 
@@ -953,16 +953,16 @@ namespace BelriVel
                                         // closed without saving and the write is tried once more.
                                         uiapp.Application.Documents.Cast<Document>().FirstOrDefault(a => a.Title == jmeno).Close(false);
                                         // Načtu do Temp
-                                        using (Stream dest = File.OpenWrite(path2)) 
-                                            zf.CopyTo(dest);
+                                        using (Stream dest = File.OpenWrite(tempPath)) 
+                                            template.CopyTo(dest);
                                     }                               
                                     catch { }
                                 }
                             }
                             // Otevření souboru Temp
-                            familyDoc = app.OpenDocumentFile(path2);
+                            familyDoc = app.OpenDocumentFile(tempPath);
                             // This zero offset is added to every later placement point.
-                            XYZ ofset = new XYZ(0, 0, 0);
+                            XYZ offset = new XYZ(0, 0, 0);
                             List<ElementId> priorKabely = new List<ElementId>();
                             List<ParametrEdit> editpar = new List<ParametrEdit>();
                             ProgressBarControl.AktualizujPrBar();
@@ -971,9 +971,9 @@ namespace BelriVel
                                 trans.Start();
                                 // All mapped items of this terminal are built into the one family
                                 // inside this single transaction.
-                                foreach (IFCMAPPEDITEM ew in terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4)
+                                foreach (IFCMAPPEDITEM mappedItem in terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4)
                                 {
-                                    CreateGeometryAndTransform(ew, _volumy, familyDoc, priorKabely, KONEKTORList, IFCPOLYLINEList, IFCCIRCLEList, IFCMAPPEDITEMList, IFCTRIMMEDCURVEList);
+                                    CreateGeometryAndTransform(mappedItem, _volumy, familyDoc, priorKabely, KONEKTORList, IFCPOLYLINEList, IFCCIRCLEList, IFCMAPPEDITEMList, IFCTRIMMEDCURVEList);
                                     ProgressBarControl.AktualizujPrBar();
                                 }
                                 try
@@ -998,9 +998,9 @@ namespace BelriVel
                                             if (App.Lang == LanguageType.Russian)
                                             {
                                                 // Символ
-                                                var il = familyDoc.GetElement(new ElementId(649206));
-                                                var chezife = ((il as GraphicsStyle).GraphicsStyleCategory.Id);
-                                                familyDoc.GetElement(chezife).Name = "Символ";
+                                                var style = familyDoc.GetElement(new ElementId(649206));
+                                                var categoryId = (style as GraphicsStyle).GraphicsStyleCategory.Id;
+                                                familyDoc.GetElement(categoryId).Name = "Символ";
                                                 // Пространство для обслуживания
                                                 familyDoc.GetElement(new ElementId(1275955)).Name = "Пространство для обслуживания";
                                                 familyDoc.GetElement(new ElementId(1275958)).Name = "Пространство для обслуживания";
@@ -1011,9 +1011,9 @@ namespace BelriVel
                                             else
                                             {
                                                 // Symbol
-                                                var il = familyDoc.GetElement(new ElementId(649206));
-                                                var chezife = ((il as GraphicsStyle).GraphicsStyleCategory.Id);
-                                                familyDoc.GetElement(chezife).Name = "Symbol";
+                                                var style = familyDoc.GetElement(new ElementId(649206));
+                                                var categoryId = (style as GraphicsStyle).GraphicsStyleCategory.Id;
+                                                familyDoc.GetElement(categoryId).Name = "Symbol";
                                                 // Service clearance area
                                                 familyDoc.GetElement(new ElementId(1275955)).Name = "Service clearance area";
                                                 familyDoc.GetElement(new ElementId(1275958)).Name = "Service clearance area";
@@ -1061,15 +1061,15 @@ namespace BelriVel
                                 }
                                 catch { }
                                 // přejmenování instance
-                                try { familyDoc.FamilyManager.RenameCurrentType(path1); } catch { }
+                                try { familyDoc.FamilyManager.RenameCurrentType(typeName); } catch { }
                                 trans.Commit();
                             }
                             // načtu do projektu
-                            Family tyt1 = familyDoc.LoadFamily(doc, new FamilyOption());
+                            Family family = familyDoc.LoadFamily(doc, new FamilyOption());
                             // load is true only when no instance of the loaded family exists yet,
                             // that is, when the family is new to the project. A later terminal of a
                             // family already placed therefore goes past the placement branch.
-                            load = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfType<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == tyt1.Name) == null;
+                            load = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfType<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == family.Name) == null;
                             // zavřu soubor Temp
                             familyDoc.Close(false);
 
@@ -1080,7 +1080,7 @@ namespace BelriVel
                                 // For a new family no instance exists yet, so this loop only
                                 // touches instances of reloaded families. It brings them to the
                                 // values read from the file.
-                                foreach (FamilyInstance fi in new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == tyt1.Name))
+                                foreach (FamilyInstance fi in new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == family.Name))
                                 {
                                     foreach (ParametrEdit ee in editpar)
                                     {
@@ -1111,16 +1111,16 @@ namespace BelriVel
                                 trans.Commit();
                             }
                             // smazání temp
-                            FamilySymbol dede = doc.GetElement(tyt1.GetFamilySymbolIds().FirstOrDefault()) as FamilySymbol;
-                            if (File.Exists(path2))
+                            FamilySymbol symbol = doc.GetElement(family.GetFamilySymbolIds().FirstOrDefault()) as FamilySymbol;
+                            if (File.Exists(tempPath))
                             {
-                                try { File.Delete(path2); } catch { }
+                                try { File.Delete(tempPath); } catch { }
                             }
                             // Revit may leave a backup with .0001 before the extension, so it is
                             // removed together with the temp file. Deletion failures are ignored.
-                            if (File.Exists(path2.Replace(".rfa", ".0001.rfa")))
+                            if (File.Exists(tempPath.Replace(".rfa", ".0001.rfa")))
                             {
-                                try { File.Delete(path2.Replace(".rfa", ".0001.rfa")); } catch { }
+                                try { File.Delete(tempPath.Replace(".rfa", ".0001.rfa")); } catch { }
                             }
                             ProgressBarControl.AktualizujPrBar();
                             ProgressBarControl.ZavriProgressBar();
@@ -1133,7 +1133,7 @@ namespace BelriVel
                                 {
                                     try
                                     {
-                                        if (!dede.IsActive)
+                                        if (!symbol.IsActive)
                                         {
                                             using (Transaction trans = new Transaction(doc, "Načti rodinu"))
                                             {
@@ -1141,7 +1141,7 @@ namespace BelriVel
                                                 // A type must be active before instances of it can
                                                 // be created. Activating it changes the model, hence
                                                 // the separate transaction.
-                                                dede.Activate();
+                                                symbol.Activate();
                                                 trans.Commit();
                                             }
                                         }
@@ -1154,7 +1154,7 @@ namespace BelriVel
                                                 // interactive placement raises an exception. The
                                                 // catch absorbs it, so the instances placed up to
                                                 // then are still collected.
-                                                uidoc.PromptForFamilyInstancePlacement(dede);
+                                                uidoc.PromptForFamilyInstancePlacement(symbol);
                                             }
                                         }
                                         catch { }
@@ -1163,7 +1163,7 @@ namespace BelriVel
                                         // Their location points become the positions for all later
                                         // families. An instance without a point location throws
                                         // here, which leaves poprvy true.
-                                        var list = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Where(a => a.Name == tyt1.Name).Cast<FamilyInstance>().ToList();
+                                        var list = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Where(a => a.Name == family.Name).Cast<FamilyInstance>().ToList();
                                         unique = list.OrderBy(a => a.Id.IntegerValue()).LastOrDefault();
                                         fiList.AddRange(list);
                                         Vsouradnice.AddRange(list.Select(a => (a.Location as LocationPoint).Point));
@@ -1183,21 +1183,19 @@ namespace BelriVel
                                             // overload without a level. Everything runs in one
                                             // try, so the first failing placement stops the rest.
                                             // Instances already created are still committed.
-                                            if (!dede.IsActive)
-                                                dede.Activate();
+                                            if (!symbol.IsActive)
+                                                symbol.Activate();
                                             foreach (XYZ bod in Vsouradnice)
                                             {
                                                 if (!existuji.Contains(false))
                                                 {
                                                     if (unique != null)
                                                     {
-                                                        FamilyInstance aa = doc.Create.NewFamilyInstance(bod + ofset, dede, doc.GetElement(unique.LevelId) as Level, StructuralType.NonStructural);
-                                                        fiList.Add(aa);
+                                                        fiList.Add(doc.Create.NewFamilyInstance(bod + offset, symbol, doc.GetElement(unique.LevelId) as Level, StructuralType.NonStructural));
                                                     }
                                                     else 
                                                     {
-                                                        FamilyInstance aa = doc.Create.NewFamilyInstance(bod + ofset, dede, StructuralType.NonStructural);
-                                                        fiList.Add(aa);
+                                                        fiList.Add(doc.Create.NewFamilyInstance(bod + offset, symbol, StructuralType.NonStructural));
                                                     }
                                                 }
                                             }
@@ -1213,8 +1211,8 @@ namespace BelriVel
                             // A terminal that failed while its family was built or loaded leaves
                             // that document open and its temp file behind: both are cleaned up.
                             try { familyDoc?.Close(false); } catch { }
-                            if (File.Exists(path2))
-                            { try { File.Delete(path2); } catch { } }
+                            if (File.Exists(tempPath))
+                            { try { File.Delete(tempPath); } catch { } }
                         }
                     }
                     // This merges all transactions of the import into one undo step named
