@@ -20,31 +20,31 @@ namespace BelriVel
         {
             // This stays true unless an existing built-in parameter with the same name received
             // the value. Only in that case is no new parameter created.
-            bool filter = true;
+            bool createNew = true;
             //Vestavene a kategoria a string, ostatni budeme vytvaret
             if (hodnoty.ParameterName_1 == "Model" || hodnoty.ParameterName_1 == "Группа модели")
             {
-                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_MODEL), hodnoty.ParameterValueAsString_3 as string);
+                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_MODEL), hodnoty.ParameterValueAsString_3);
                 return;
             }
             if (hodnoty.ParameterName_1 == "Manufacturer" || hodnoty.ParameterName_1 == "Výrobce" || hodnoty.ParameterName_1 == "Изготовитель")
             {
-                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_MANUFACTURER), hodnoty.ParameterValueAsString_3 as string);
+                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_MANUFACTURER), hodnoty.ParameterValueAsString_3);
                 return;
             }
             if (hodnoty.ParameterName_1 == "URL")
             {
-                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_URL), hodnoty.ParameterValueAsString_3 as string);
+                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_URL), hodnoty.ParameterValueAsString_3);
                 return;
             }
             if (hodnoty.ParameterName_1 == "Description" || hodnoty.ParameterName_1 == "Popis" || hodnoty.ParameterName_1 == "Описание")
             {
-                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_DESCRIPTION), hodnoty.ParameterValueAsString_3 as string);
+                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_DESCRIPTION), hodnoty.ParameterValueAsString_3);
                 return;
             }
             if (hodnoty.ParameterName_1 == "Type Comments" || hodnoty.ParameterName_1 == "Komentáře k typům" || hodnoty.ParameterName_1 == "Комментарии к типоразмеру")
             {
-                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_TYPE_COMMENTS), hodnoty.ParameterValueAsString_3 as string);
+                docFam.FamilyManager.Set(docFam.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(fpa => IntegerValueEx.IntegerValue(fpa.Id) == (long)BuiltInParameter.ALL_MODEL_TYPE_COMMENTS), hodnoty.ParameterValueAsString_3);
                 return;
             }
             // Names that are not aliases are still checked against the family's existing
@@ -61,8 +61,8 @@ namespace BelriVel
                         IntegerValueEx.IntegerValue(item.Id) == (long)BuiltInParameter.ALL_MODEL_TYPE_COMMENTS
                         )
                     {
-                        docFam.FamilyManager.Set(item, hodnoty.ParameterValueAsString_3 as string);
-                        filter = false;
+                        docFam.FamilyManager.Set(item, hodnoty.ParameterValueAsString_3);
+                        createNew = false;
                         break;
                     }
                     else
@@ -77,7 +77,7 @@ namespace BelriVel
 
                 }
             }
-            if (filter)
+            if (createNew)
             {
                 //string
 
@@ -90,7 +90,7 @@ namespace BelriVel
                     if (p.StorageType == StorageType.String)
                     {
 
-                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsString_3 as string);
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsString_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaS = hodnoty.ParameterValueAsString_3 });
                         return;
                     }
@@ -101,7 +101,7 @@ namespace BelriVel
                         // culture, so "'2.5'" gives 2.5; an integer parameter takes its whole
                         // part. If parsing fails, the parameter stays created but has no value and
                         // gets no entry in lp.
-                        if (double.TryParse((hodnoty.ParameterValueAsString_3 as string).Trim('\''), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out double d))
+                        if (double.TryParse(hodnoty.ParameterValueAsString_3.Trim('\''), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out double d))
                         {
                             if (p.StorageType == StorageType.Integer)
                                 docFam.FamilyManager.Set(p, (int)d);
@@ -114,7 +114,7 @@ namespace BelriVel
                     }
                     else
                     {
-                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsString_3 as string);
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsString_3);
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaS = hodnoty.ParameterValueAsString_3 });
                     }
                     return;
@@ -124,35 +124,35 @@ namespace BelriVel
                     // A value at or below -10000000 means that kind was not given. The first kind
                     // that passes wins, in this order: area, volume, number, length, integer,
                     // mass, pressure, power, current. Each property yields at most one parameter.
-                    if (hodnoty.ParameterValueAsArea_3 > -10000000)
+                    if (hodnoty.ParameterValueAsArea_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Area, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsArea_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsArea_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsArea_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsArea_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsVolume_3 > -10000000)
+                    if (hodnoty.ParameterValueAsVolume_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Volume, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsVolume_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsVolume_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsVolume_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsVolume_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsDouble_3 > -10000000)
+                    if (hodnoty.ParameterValueAsDouble_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Number, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsDouble_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsDouble_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsDouble_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsDouble_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsLength_3 > -10000000)
+                    if (hodnoty.ParameterValueAsLength_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Length, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsLength_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsLength_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsLength_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsLength_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsInteger_3 > -10000000)
+                    if (hodnoty.ParameterValueAsInteger_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Int.Integer, instance);
                         docFam.FamilyManager.Set(p, (int)hodnoty.ParameterValueAsInteger_3);
@@ -160,32 +160,32 @@ namespace BelriVel
                         lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (int)hodnoty.ParameterValueAsInteger_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsMass_3 > -10000000)
+                    if (hodnoty.ParameterValueAsMass_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Mass, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsMass_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsMass_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsMass_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsMass_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsPressure_3 > -10000000)
+                    if (hodnoty.ParameterValueAsPressure_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.HvacPressure, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsPressure_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsPressure_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsPressure_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsPressure_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsPower_3 > -10000000)
+                    if (hodnoty.ParameterValueAsPower_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.ElectricalPower, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsPower_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsPower_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsPower_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsPower_3 });
                         return;
                     }
-                    if (hodnoty.ParameterValueAsElectricCurrent_3 > -10000000)
+                    if (hodnoty.ParameterValueAsElectricCurrent_3 > IFCPROPERTYSINGLEVALUE.Nezadano)
                     {
                         FamilyParameter p = CreateParameterSharedOrNot(hodnoty.ParameterName_1, docFam, bp, SpecTypeId.Current, instance);
-                        docFam.FamilyManager.Set(p, (double)hodnoty.ParameterValueAsElectricCurrent_3);
-                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = (double)hodnoty.ParameterValueAsElectricCurrent_3 });
+                        docFam.FamilyManager.Set(p, hodnoty.ParameterValueAsElectricCurrent_3);
+                        lp.Add(new ParametrEdit() { Jmeno = hodnoty.ParameterName_1, HodnotaD = hodnoty.ParameterValueAsElectricCurrent_3 });
                         return;
                     }
                 }
@@ -210,11 +210,10 @@ namespace BelriVel
                 try
                 {
                     docFam.Application.SharedParametersFilename = temp;
-                    var definitionFile = (docFam.Application.OpenSharedParameterFile().Groups.ElementAt(0)).Definitions[hodnota] as ExternalDefinition;
-                    if (definitionFile != null)
+                    var definition = docFam.Application.OpenSharedParameterFile().Groups.ElementAt(0).Definitions[hodnota] as ExternalDefinition;
+                    if (definition != null)
                     {
-                        FamilyParameter fp = docFam.FamilyManager.AddParameter(definitionFile, bp, instance);
-                        return fp;
+                        return docFam.FamilyManager.AddParameter(definition, bp, instance);
                     }
                 }
                 finally
@@ -240,7 +239,7 @@ namespace BelriVel
         {
             List<string> parIFCshapRepr = imap.IFCREPRESENTATIONMAP_1.IFCSHAPEREPRESENTATION_2.IFCREPRESENTATIONMAP_4ST;
             var originParent = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCCARTESIANPOINT_3.Point;
-            Transform newType = Transform.Identity;
+            Transform transform = Transform.Identity;
 
             bool isTransformation = false;
             // Each direction that is given replaces the matching identity axis. Any one of them
@@ -248,17 +247,17 @@ namespace BelriVel
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_X != null)
             {
                 isTransformation = true;
-                newType.BasisX = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_X.Direction;
+                transform.BasisX = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_X.Direction;
             }
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Y != null)
             {
                 isTransformation = true;
-                newType.BasisY = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Y.Direction;
+                transform.BasisY = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Y.Direction;
             }
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z != null)
             {
                 isTransformation = true;
-                newType.BasisZ = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z.Direction;
+                transform.BasisZ = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z.Direction;
             }
             ConnectorElement connectorStart = null;
             foreach (var geom in VolumeList.Where(a => parIFCshapRepr.Contains(a.Item)))
@@ -267,15 +266,14 @@ namespace BelriVel
                 // holds for every loop below.
                 try
                 {
-                    List<XYZ> lm = new List<XYZ>();
-                    lm = geom.Basis;
+                    List<XYZ> lm = geom.Basis;
                     // When transformed, the solid's own basis is replaced by the operator's Z axis
                     // followed by its X axis, in that order.
                     if (isTransformation)
                     {
                         lm = new List<XYZ>();
-                        lm.Add(newType.BasisZ);
-                        lm.Add(newType.BasisX);
+                        lm.Add(transform.BasisZ);
+                        lm.Add(transform.BasisX);
 
                     }
                     ElementId elementForMove = Helper.Create(docFam, lm, geom.Line, geom.Direction, geom.Angle, geom.Point, geom.Point1, geom.Point2, geom.Diameter1, geom.Diameter2, geom.PointsB1, geom.PointsB2, geom.CurveList1, geom.CurveList2, geom.Color, geom.Transparent);
@@ -301,15 +299,15 @@ namespace BelriVel
                     {
                         // Points are first re-expressed in the operator's axes and then shifted by
                         // the map origin. Model lines are not moved afterwards.
-                        var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[0].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
-                                                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
+                        var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[0].Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent,
+                                                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[1].Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent).Id;
                     }
                     else if (geom.IFCCARTESIANPOINT_1.Count > 1)
                     {
                         for (int i = 0; i < geom.IFCCARTESIANPOINT_1.Count - 1; i++)
                         {
-                            var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
-                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i + 1].Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent).Id;
+                            var id = Helper.CreateModelLine(docFam, Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i].Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent,
+                                Helper.TransformPoint(geom.IFCCARTESIANPOINT_1[i + 1].Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent).Id;
                         }
                     }
                 }
@@ -326,13 +324,13 @@ namespace BelriVel
                         // lies in the plane given by the operator's Z and Y axes.
                         if (QuamevoNew)
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent,
                                                         geom.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, geom.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, geom.Radius_2, 0, 0).Id;
                         }
                         else
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent,
-                                                        newType.BasisZ, newType.BasisY, geom.Radius_2, 0, 0).Id;
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(geom.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent,
+                                                        transform.BasisZ, transform.BasisY, geom.Radius_2, 0, 0).Id;
                         }
 
                     }
@@ -350,7 +348,7 @@ namespace BelriVel
                         // values bound the arc.
                         if (QuamevoNew)
                         {
-                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(circle.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, newType.BasisX, newType.BasisY, newType.BasisZ) + originParent, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, circle.Radius_2, geom.IFCPARAMETERVALUE_2, geom.IFCPARAMETERVALUE_3).Id;
+                            var id = Helper.CreateModelCircle(docFam, Helper.TransformPoint(circle.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, transform.BasisX, transform.BasisY, transform.BasisZ) + originParent, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_2.Direction, circle.IFCAXIS2PLACEMENT3D_1.IFCDIRECTION_3.Direction, circle.Radius_2, geom.IFCPARAMETERVALUE_2, geom.IFCPARAMETERVALUE_3).Id;
 
                         }
                     }

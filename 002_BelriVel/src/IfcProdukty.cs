@@ -300,7 +300,7 @@ namespace BelriVel
     /// </summary>
     internal class IFCPROPERTYSINGLEVALUE
     {
-        const double Nezadano = -10000000;
+        internal const double Nezadano = -10000000;
 
         public IFCPROPERTYSINGLEVALUE(string line)
         {
