@@ -128,9 +128,6 @@ namespace BelriVel
 
         public static ElementId Create(Document famDoc, List<XYZ> basis, XYZ lineS, XYZ direction, double angle, XYZ point, XYZ bottomCenter1, XYZ bottomCenter2, double diameter1, double diameter2, List<XYZ> points1, List<XYZ> points2, List<CurveCL> curveList1, List<CurveCL> curveList2, bool color, double transparent)
         {
-            CurveArrArray crv = new CurveArrArray();
-            CurveArray crv_1 = new CurveArray();
-            crv.Append(crv_1);
             Plane profile1Plane = Plane.CreateByNormalAndOrigin(basis[1].CrossProduct(basis[0]), point);
             Plane sp = Plane.CreateByNormalAndOrigin((basis[1] * -1).CrossProduct(basis[0]), point);
             Line lineZ = Line.CreateUnbound(point, profile1Plane.Normal);
@@ -153,7 +150,7 @@ namespace BelriVel
             if (lineS != null)
             {
                 Line lineJ = lineZ.CreateOffset(-lineS.X, basis[0]) as Line;
-                Plane splineJ = Plane.CreateByNormalAndOrigin((basis[1] * -1).CrossProduct(basis[0]), lineJ.Origin);
+                Plane planeJ = Plane.CreateByNormalAndOrigin((basis[1] * -1).CrossProduct(basis[0]), lineJ.Origin);
                 try
                 {
                     // The arc spans 0 to angle degrees around the offset origin, with its radius
@@ -164,7 +161,7 @@ namespace BelriVel
                 }
                 catch
                 {
-                    arcL = Arc.Create(splineJ, point.DistanceTo(lineJ.Origin), Math.PI / 2, (angle + 90) * Math.PI / 180);
+                    arcL = Arc.Create(planeJ, point.DistanceTo(lineJ.Origin), Math.PI / 2, (angle + 90) * Math.PI / 180);
                 }
             }
 
@@ -312,7 +309,7 @@ namespace BelriVel
                     }
                     else if (curve.PartCircle != null)
                     {
-                        Plane spl = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, curve.PartCircle.Point);
+                        Plane arcPlane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, curve.PartCircle.Point);
                         if (curve.PartCircle.Angle2 < curve.PartCircle.Angle1)
                         {
                             // A reversed span is reflected about Angle1, so Angle1 = 90, Angle2 =
@@ -325,7 +322,7 @@ namespace BelriVel
                         // start at IP, so their seams line up with that arc.
                         IP = curve.PartCircle.Angle1;
 
-                        Arc arc1 = Arc.Create(spl, (curve.PartCircle.Diameter / 304.8) * CustomIndex.Jednotky / 2,
+                        Arc arc1 = Arc.Create(arcPlane, (curve.PartCircle.Diameter / 304.8) * CustomIndex.Jednotky / 2,
                             curve.PartCircle.Angle1 * (Math.PI / 180), curve.PartCircle.Angle2 * (Math.PI / 180));
                         crvLoop1.Append(arc1);
                     }
@@ -365,7 +362,7 @@ namespace BelriVel
                     }
                     else if (curve.PartCircle != null)
                     {
-                        Plane spl = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, curve.PartCircle.Point);
+                        Plane arcPlane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, curve.PartCircle.Point);
                         if (curve.PartCircle.Angle2 < curve.PartCircle.Angle1)
                         {
                             curve.PartCircle.Angle2 = curve.PartCircle.Angle1 + (curve.PartCircle.Angle1 - curve.PartCircle.Angle2);
@@ -373,7 +370,7 @@ namespace BelriVel
 
                         IP = curve.PartCircle.Angle1;
 
-                        Arc arc2 = Arc.Create(spl, (curve.PartCircle.Diameter / 304.8) * CustomIndex.Jednotky / 2,
+                        Arc arc2 = Arc.Create(arcPlane, (curve.PartCircle.Diameter / 304.8) * CustomIndex.Jednotky / 2,
                             curve.PartCircle.Angle1 * (Math.PI / 180), curve.PartCircle.Angle2 * (Math.PI / 180));
                         crvLoop2.Append(arc2);
                     }
