@@ -16,13 +16,13 @@ internal class App : IExternalApplication
     public Result OnStartup(UIControlledApplication a)
     {
         // Each running version reads from its own subfolder, e.g. "...\ZendaRio\2024\".
-        _dllLocation = _dllLocation + "\\" + a.ControlledApplication.VersionNumber.ToString() + "\\";
+        _dllLocation = _dllLocation + "\\" + a.ControlledApplication.VersionNumber + "\\";
         Directory.CreateDirectory(_dllLocation);
         // A new GUID per start gives a fresh name, so a copy still loaded by another session is
         // never overwritten.
-        var _guid = $"ZendaRioMain{Guid.NewGuid()}.dll";
+        var tempDllName = $"ZendaRioMain{Guid.NewGuid()}.dll";
         Directory.CreateDirectory(Path.GetTempPath() + "ZendaRio");
-        _fullPath = Path.GetTempPath() + "ZendaRio\\" + _guid;
+        _fullPath = Path.GetTempPath() + "ZendaRio\\" + tempDllName;
         // Clearing old copies is best effort; files still locked by another session are skipped.
         var files = Directory.GetFiles(Path.GetTempPath() + "ZendaRio", @"ZendaRio*", SearchOption.TopDirectoryOnly);
         foreach(var file in files)
@@ -53,7 +53,6 @@ internal class App : IExternalApplication
         Assembly assemblyToLoad = Assembly.LoadFrom(_fullPath);
         Type? typeToLoad = assemblyToLoad.GetType("ZendaRioMain.App");
         MethodInfo? methodToLoad = typeToLoad.GetMethod(method);
-        ParameterInfo[] parameters = methodToLoad.GetParameters();
         // Each call creates a new instance, so shutdown runs on a different object than startup.
         object? classInstance = Activator.CreateInstance(typeToLoad, null);
         

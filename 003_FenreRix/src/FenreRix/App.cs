@@ -119,10 +119,9 @@ namespace FenreRix
             Assembly assem = Assembly.LoadFrom(_fullPath);
             Type thisClsType = assem.GetType("BelriVel.App");
             MethodInfo thisMethod = thisClsType.GetMethod(method);
-            thisMethod.GetParameters();
-            object testIduInitObject = Activator.CreateInstance(thisClsType, null);
+            object classInstance = Activator.CreateInstance(thisClsType, null);
             object[] args = { a };
-            thisMethod.Invoke(testIduInitObject, args);
+            thisMethod.Invoke(classInstance, args);
         }
 
         private static class Crypt
@@ -140,10 +139,10 @@ namespace FenreRix
                 aes.KeySize = 256;
                 aes.BlockSize = 256;
 
-                byte[] passwordBytes = Convert.FromBase64String("<AES_KEY_BASE64>");
-                byte[] key = Convert.FromBase64String("<AES_IV_BASE64>");
+                byte[] key = Convert.FromBase64String("<AES_KEY_BASE64>");
+                byte[] iv = Convert.FromBase64String("<AES_IV_BASE64>");
 
-                ICryptoTransform cryptoTransform = aes.CreateEncryptor(passwordBytes, key);
+                ICryptoTransform cryptoTransform = aes.CreateEncryptor(key, iv);
                 MemoryStream memoryStream = new MemoryStream();
                 CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, CryptoStreamMode.Write);
 
@@ -164,10 +163,10 @@ namespace FenreRix
                     aes.KeySize = 256;
                     aes.BlockSize = 256;
 
-                    byte[] passwordBytes = Convert.FromBase64String("<AES_KEY_BASE64>");
-                    byte[] key = Convert.FromBase64String("<AES_IV_BASE64>");
+                    byte[] key = Convert.FromBase64String("<AES_KEY_BASE64>");
+                    byte[] iv = Convert.FromBase64String("<AES_IV_BASE64>");
 
-                    ICryptoTransform cryptoTransform = aes.CreateDecryptor(passwordBytes, key);
+                    ICryptoTransform cryptoTransform = aes.CreateDecryptor(key, iv);
                     byte[] cipherBytes = Convert.FromBase64String(textToDecrypt);
                     MemoryStream memoryStream = new MemoryStream(cipherBytes);
                     CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, CryptoStreamMode.Read);
@@ -213,8 +212,7 @@ namespace FenreRix
                     stream.Close();
 
                     var response = (HttpWebResponse)httpWebRequest.GetResponse();
-                    var reader = new StreamReader(response.GetResponseStream()).ReadToEnd(); ;
-                    return reader;
+                    return new StreamReader(response.GetResponseStream()).ReadToEnd();
                 }
             }
             catch (Exception)
@@ -240,8 +238,7 @@ namespace FenreRix
                         stream.Close();
 
                         var response = (HttpWebResponse)httpWebRequest.GetResponse();
-                        var reader = new StreamReader(response.GetResponseStream()).ReadToEnd(); ;
-                        return reader;
+                        return new StreamReader(response.GetResponseStream()).ReadToEnd();
                     }
                 }
                 catch (Exception)
