@@ -25,7 +25,7 @@ namespace ZenneDex.Methods
                     Directory.CreateDirectory(Path.GetDirectoryName(dest));
                     try { File.Copy(source, dest, true); } catch (Exception) { }
                 }
-                // Kopie adresáøe ExcelShimDeps (pokud existuje hned vedle sourceDirectory)
+                // Kopie adresáře ExcelShimDeps (pokud existuje hned vedle sourceDirectory)
                 string externalDLLdirectory = Path.Combine(Directory.GetParent(sourceDirectory).FullName, "ExcelShimDeps");
                 if (Directory.Exists(externalDLLdirectory))
                 {
