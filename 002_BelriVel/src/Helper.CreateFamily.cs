@@ -963,7 +963,7 @@ namespace BelriVel
                             familyDoc = app.OpenDocumentFile(tempPath);
                             // This zero offset is added to every later placement point.
                             XYZ offset = new XYZ(0, 0, 0);
-                            List<ElementId> priorKabely = new List<ElementId>();
+                            List<ElementId> createdIds = new List<ElementId>();
                             List<ParametrEdit> editpar = new List<ParametrEdit>();
                             ProgressBarControl.AktualizujPrBar();
                             using (Transaction trans = new Transaction(familyDoc, "Create Family"))
@@ -973,7 +973,7 @@ namespace BelriVel
                                 // inside this single transaction.
                                 foreach (IFCMAPPEDITEM mappedItem in terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4)
                                 {
-                                    CreateGeometryAndTransform(mappedItem, _volumy, familyDoc, priorKabely, KONEKTORList, IFCPOLYLINEList, IFCCIRCLEList, IFCMAPPEDITEMList, IFCTRIMMEDCURVEList);
+                                    CreateGeometryAndTransform(mappedItem, _volumy, familyDoc, createdIds, KONEKTORList, IFCPOLYLINEList, IFCCIRCLEList, IFCMAPPEDITEMList, IFCTRIMMEDCURVEList);
                                     ProgressBarControl.AktualizujPrBar();
                                 }
                                 try
@@ -1082,27 +1082,27 @@ namespace BelriVel
                                 // values read from the file.
                                 foreach (FamilyInstance fi in new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == family.Name))
                                 {
-                                    foreach (ParametrEdit ee in editpar)
+                                    foreach (ParametrEdit edit in editpar)
                                     {
-                                        if (fi.LookupParameter(ee.Jmeno) != null)
+                                        if (fi.LookupParameter(edit.Jmeno) != null)
                                         {
                                             // Source_adu_file is never written here. Only string
                                             // and double parameters are updated; other storage
                                             // types keep their values. A null string value is
                                             // skipped. Doubles are compared exactly and written
                                             // only when they differ.
-                                            if (ee.Jmeno != "Source_adu_file")
+                                            if (edit.Jmeno != "Source_adu_file")
                                             {
-                                                if (fi.LookupParameter(ee.Jmeno).StorageType == StorageType.String)
+                                                if (fi.LookupParameter(edit.Jmeno).StorageType == StorageType.String)
                                                 {
-                                                    if (ee.HodnotaS != null)
-                                                        if (fi.LookupParameter(ee.Jmeno).AsString() != ee.HodnotaS)
-                                                            fi.LookupParameter(ee.Jmeno).Set(ee.HodnotaS);
+                                                    if (edit.HodnotaS != null)
+                                                        if (fi.LookupParameter(edit.Jmeno).AsString() != edit.HodnotaS)
+                                                            fi.LookupParameter(edit.Jmeno).Set(edit.HodnotaS);
                                                 }
-                                                else if (fi.LookupParameter(ee.Jmeno).StorageType == StorageType.Double)
+                                                else if (fi.LookupParameter(edit.Jmeno).StorageType == StorageType.Double)
                                                 {
-                                                    if (fi.LookupParameter(ee.Jmeno).AsDouble() != ee.HodnotaD)
-                                                        fi.LookupParameter(ee.Jmeno).Set(ee.HodnotaD);
+                                                    if (fi.LookupParameter(edit.Jmeno).AsDouble() != edit.HodnotaD)
+                                                        fi.LookupParameter(edit.Jmeno).Set(edit.HodnotaD);
                                                 }
                                             }
                                         }
